@@ -4,6 +4,7 @@ using System.Windows.Input;
 using MahApps.Metro.IconPacks;
 using Microsoft.Data.Sqlite;
 using MahApps.Metro.Controls;
+using WMessage.Utilities;
 
 namespace WMessage.Views
 {

@@ -99,7 +99,7 @@ public partial class LoginView : MetroWindow
             LanguageService.GetString("WatchTutorialPrompt")
         );
 
-        if (result == DialogResult.Yes)
+        if (result == WMessage.Controls.DialogResult.Yes)
         {
             Process.Start(new ProcessStartInfo(YOUTUBE_PLAYLIST_URL) { UseShellExecute = true });
         }

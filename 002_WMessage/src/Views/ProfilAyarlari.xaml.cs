@@ -71,7 +71,7 @@ namespace WMessage.Views
                 var onay = CustomMessageBoxHelper.ShowQuestion(this,
                     "Profil Sil",
                     $"'{silinecek}' profilini silmek istediğinize emin misiniz?");
-                if (onay == DialogResult.Yes)
+                if (onay == WMessage.Controls.DialogResult.Yes)
                 {
                     var path = Path.Combine(profilesRoot, silinecek);
                     try

@@ -119,7 +119,7 @@ namespace WMessage.Views
                     this, 
                     "Uyarı", 
                     "Bu eklentiyi henüz satın almamışsınız. Satın almak için bizimle iletişime geçebilirsiniz.");
-                LicenseService.CreateInfoFile(Properties.Settings.Default.eposta, Properties.Settings.Default.Password);
+                LicenseService.CreateInfoFile(Properties.Settings.Default.eposta, Properties.Settings.Default.sifre);
                 return;
             }
             
