@@ -195,6 +195,21 @@ public partial class Sms : MetroWindow
             // Each send waits the configured delay first, which paces messages one at a time.
             await Task.Delay(Models.Settings.SmsAyar.SmsSureAyar1);
 
+            // The message goes through the Messages page that btnAc opened: start a chat, type
+            // the number, then the text. A missing driver or element throws.
+            if (_driver == null)
+                throw new InvalidOperationException("Önce Aç ile Messages sayfasını açınız.");
+            _driver.FindElement(By.XPath(Models.Settings.SmsAyar.SmsAyar1)).Click();
+            await Task.Delay(Models.Settings.SmsAyar.SmsSureAyar2);
+            var numberInput = _driver.FindElement(By.XPath(Models.Settings.SmsAyar.SmsAyar2));
+            numberInput.SendKeys(rowView["Numara"].ToString());
+            numberInput.SendKeys(Keys.Enter);
+            await Task.Delay(Models.Settings.SmsAyar.SmsSureAyar3);
+            var messageInput = _driver.FindElement(By.XPath(Models.Settings.SmsAyar.SmsAyar3));
+            messageInput.SendKeys(messageText);
+            messageInput.SendKeys(Keys.Enter);
+            await Task.Delay(Models.Settings.SmsAyar.SmsSureAyar4);
+
             _sentMessages++;
             _totalPeople--;
             rowView["Durum"] = "Gönderildi";
@@ -387,8 +402,34 @@ public partial class Sms : MetroWindow
         _ = LoadData();
     }
 
-    private void BtnKaydet_Click(object sender, RoutedEventArgs e)
+    private async void BtnKaydet_Click(object sender, RoutedEventArgs e)
     {
+        if (dtgridNumberDatas.ItemsSource is not DataView dataView) return;
+
+        try
+        {
+            await SaveToCsv(dataView.Table);
+            await ShowSuccess("Liste numara.csv dosyasına kaydedildi");
+        }
+        catch (Exception ex)
+        {
+            await ShowError("Kaydetme hatası", ex.Message);
+        }
+    }
+
+    /// <summary>
+    /// Writes the four data columns of every row, header first, to numara.csv in the program
+    /// folder, with the delimiter and encoding that LoadFromCsv reads back.
+    /// </summary>
+    internal static async Task SaveToCsv(DataTable dt)
+    {
+        var columns = new[] { "Numara", "Ad Soyad", "Tc Kimlik No", "Diger" };
+        var delimiter = Settings.Default.ColumnDelimiter.ToString();
+        var lines = new List<string> { string.Join(delimiter, columns) };
+        lines.AddRange(dt.Rows.Cast<DataRow>().Select(row => string.Join(delimiter, columns.Select(c => row[c].ToString()))));
+
+        var csvPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "numara.csv");
+        await File.WriteAllLinesAsync(csvPath, lines, Encoding.GetEncoding("iso-8859-9"));
     }
 
     private void BtnTemizle_Click(object sender, RoutedEventArgs e)
