@@ -455,6 +455,8 @@ namespace WMessage.Controls
         
         private void CloseButton_Click(object sender, RoutedEventArgs e)
         {
+            // Closing without an answer leaves the result at None.
+            Close();
         }
         
         private void RowCancelButton_OnClick(object sender, RoutedEventArgs e)

@@ -53,6 +53,7 @@ namespace WMessage.Views
                 TxBlockHelpBaslik.Text = LanguageService.GetString("SettingsHelpTitle");
                 txBlockSureUzat.Text = LanguageService.GetString("ExtendLicenseButton");
                 txBlockHizliAyar.Text = LanguageService.GetString("QuickSettingsTitle");
+                txBlockYardim.Text = LanguageService.GetString("SettingsHelpText");
                 
                 // The license lines contain localized words and format strings, so they are
                 // rebuilt on every language change.

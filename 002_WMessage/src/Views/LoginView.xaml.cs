@@ -39,7 +39,8 @@ public partial class LoginView : MetroWindow
         // The connection is not opened here; each query opens and closes it around its own
         // command.
         _connection = new SqliteConnection(CONNECTION_STRING);
-        InitializeYoutubeRegistry();
+        // The tutorial question is owned by this window, which WPF allows only once it is shown.
+        Loaded += (s, e) => InitializeYoutubeRegistry();
         LoadUserSettings();
         SetVersionInfo();
     }
@@ -311,6 +312,17 @@ public partial class LoginView : MetroWindow
 
     private void UpdateUILanguage()
     {
+        try
+        {
+            btnGiris.Content = LanguageService.GetString("LoginButton");
+            btnYeniUye.Content = LanguageService.GetString("NewMemberButton");
+            btnLostPassword.Content = LanguageService.GetString("ForgotPasswordButton");
+            chkcBeniHatirla.Content = LanguageService.GetString("RememberMeLabel");
+        }
+        catch (Exception ex)
+        {
+            Debug.WriteLine("UI dili güncellenirken hata: " + ex.Message);
+        }
     }
 
     private void Border_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)

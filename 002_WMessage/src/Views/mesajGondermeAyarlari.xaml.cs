@@ -47,6 +47,9 @@ namespace WMessage.Views
                 txBlockMesaj2.Text = LanguageService.GetString("MessageSettings2Label");
                 txBlockMesaj3.Text = LanguageService.GetString("MessageSettings3Label");
                 txBlockBeklemeSuresi.Text = LanguageService.GetString("WaitTimeLabel");
+                txBlockDirektMesaj.Text = LanguageService.GetString("DirectWaitLabel");
+                txBlockMesajBeklemeSuresi.Text = LanguageService.GetString("MessageWaitLabel");
+                txBlockYardim.Text = LanguageService.GetString("MessageSettingsHelpText");
                 txBlockAyrac.Text = LanguageService.GetString("DelimiterLabel");
                 chkTcNo.Content = LanguageService.GetString("MaskTCKNLabel");
                 chkIsim.Content = LanguageService.GetString("MaskNameLabel");

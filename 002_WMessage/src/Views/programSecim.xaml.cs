@@ -20,6 +20,7 @@ namespace WMessage.Views
         public programSecim()
         {
             InitializeComponent();
+            LanguageService.LanguageChanged += (s, e) => UpdateUILanguage();
             // Must run before girisBilgileri and the rotation thread, which read
             // LicenseService.CurrentLicense and LicenseService.liste.
             LicenseService.Check();
