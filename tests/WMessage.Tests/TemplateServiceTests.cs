@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Microsoft.Data.Sqlite;
 using WMessage.Utilities;
 using Xunit;
 
@@ -9,7 +8,7 @@ namespace WMessage.Tests
     public class TemplateServiceTests
     {
         [Fact]
-        public async Task KategoriVeEtiketliSablonKaydedilipOkunur()
+        public async Task KategoriVeEtiketliSablonKaydedilipKategorisiVeEtiketleriyleOkunur()
         {
             using var connection = Depo.SemadanVeritabani("ayar.sql");
             var service = new TemplateService(connection);
@@ -29,23 +28,11 @@ namespace WMessage.Tests
             Assert.Equal(kategori.CategoryId, okunan.CategoryId);
             Assert.NotEqual(default, okunan.CreatedDate);
 
-            connection.Open();
-            var command = new SqliteCommand(@"
-                SELECT m.Name, m.Content, m.CategoryId, m.IsFavorite, m.CreatedDate, group_concat(t.Name)
-                FROM MessageTemplates m
-                JOIN TemplateTagMappings tm ON tm.TemplateId = m.TemplateId
-                JOIN TemplateTags t ON t.TagId = tm.TagId
-                WHERE m.TemplateId = @id
-                GROUP BY m.TemplateId", connection);
-            command.Parameters.AddWithValue("@id", sablon.TemplateId);
-            using var reader = command.ExecuteReader();
-            Assert.True(reader.Read());
-            Assert.Equal("Yaz", reader.GetString(0));
-            Assert.Equal("Merhaba {diğer}", reader.GetString(1));
-            Assert.Equal(kategori.CategoryId, reader.GetInt32(2));
-            Assert.True(reader.GetBoolean(3));
-            Assert.False(reader.IsDBNull(4));
-            Assert.Equal(new[] { "indirim", "yaz" }, reader.GetString(5).Split(',').OrderBy(t => t));
+            var okunanSablon = Assert.Single(await service.GetTemplatesAsync());
+            Assert.Equal((sablon.TemplateId, "Yaz", "Merhaba {diğer}", true), (okunanSablon.TemplateId, okunanSablon.Name, okunanSablon.Content, okunanSablon.IsFavorite));
+            Assert.NotEqual(default, okunanSablon.CreatedDate);
+            Assert.Equal("Kampanya", okunanSablon.Category.Name);
+            Assert.Equal(new[] { "indirim", "yaz" }, okunanSablon.Tags.Select(t => t.Name));
         }
 
         [Fact]
@@ -78,12 +65,9 @@ namespace WMessage.Tests
             await service.UpdateTemplateAsync(sablon);
 
             Assert.Equal("Yeni", Assert.Single(await service.GetCategoriesAsync()).Name);
-            Assert.NotNull(sablon.UpdatedDate);
-            connection.Open();
-            var command = new SqliteCommand("SELECT Content, UpdatedDate IS NOT NULL FROM MessageTemplates", connection);
-            using var reader = command.ExecuteReader();
-            Assert.True(reader.Read());
-            Assert.Equal(("b", true), (reader.GetString(0), reader.GetBoolean(1)));
+            var okunan = Assert.Single(await service.GetTemplatesAsync());
+            Assert.Equal("b", okunan.Content);
+            Assert.NotNull(okunan.UpdatedDate);
         }
     }
 }

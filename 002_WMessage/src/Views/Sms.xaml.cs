@@ -157,7 +157,7 @@ public partial class Sms : MetroWindow
                 // an empty string here and is treated as unsent.
                 if (!string.IsNullOrEmpty(rowView["Durum"].ToString())) continue;
 
-                var messageText = await PrepareMessageText(rowView);
+                var messageText = await PrepareMessageText(rowView, txtMessage.Text);
                 await SendSmsToProvider(rowView, messageText);
                 await UpdateSuccessStatus(rowView, messageText, command);
             }
@@ -171,10 +171,8 @@ public partial class Sms : MetroWindow
         }
     }
 
-    private async Task<string> PrepareMessageText(DataRowView rowView)
+    internal static async Task<string> PrepareMessageText(DataRowView rowView, string messageText)
     {
-        var messageText = txtMessage.Text;
-
         if (Settings.Default.MaskedName)
         {
             messageText = await MaskName(rowView["Ad Soyad"].ToString()!);
@@ -260,7 +258,7 @@ public partial class Sms : MetroWindow
         UpdateCharacterCount();
     }
 
-    private void SetupDataTableColumns(DataTable dt)
+    internal static void SetupDataTableColumns(DataTable dt)
     {
         dt.Columns.Add("Numara");
         dt.Columns.Add("Ad Soyad");
@@ -268,7 +266,7 @@ public partial class Sms : MetroWindow
         dt.Columns.Add("Diger");
     }
 
-    private async Task LoadFromCsv(DataTable dt)
+    internal static async Task LoadFromCsv(DataTable dt)
     {
         var csvPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "numara.csv");
         // On .NET 8, iso-8859-9 is only available once CodePagesEncodingProvider has been
@@ -299,7 +297,7 @@ public partial class Sms : MetroWindow
         }
     }
 
-    private async Task LoadFromTxt(DataTable dt)
+    internal static async Task LoadFromTxt(DataTable dt)
     {
         var openFileDialog = new OpenFileDialog
         {
@@ -336,7 +334,7 @@ public partial class Sms : MetroWindow
     /// Each space-separated word keeps its first two characters and the rest become dots, so "Ali
     /// Veli" gives "Al. Ve..". Repeated spaces produce empty words and are kept, except at the end.
     /// </summary>
-    private async Task<string> MaskName(string fullName)
+    private static async Task<string> MaskName(string fullName)
     {
         var words = fullName.Split(' ');
         var maskedName = new StringBuilder();
@@ -355,7 +353,7 @@ public partial class Sms : MetroWindow
         return maskedName.ToString().TrimEnd();
     }
 
-    private async Task<string> MaskTckn(string tckn)
+    private static async Task<string> MaskTckn(string tckn)
     {
         // The input needs at least 11 characters or Substring throws. It keeps characters 0–1 and
         // 8–10, so "12345678901" gives "12.....901".
@@ -387,12 +385,12 @@ public partial class Sms : MetroWindow
         await _connection.CloseAsync();
     }
 
-    private async Task ShowError(string title, string message)
+    internal static async Task ShowError(string title, string message)
     {
         MessageBox.Show(message, title, MessageBoxButton.OK, MessageBoxImage.Error);
     }
 
-    private async Task ShowSuccess(string message)
+    internal static async Task ShowSuccess(string message)
     {
         MessageBox.Show(message, "Başarılı", MessageBoxButton.OK, MessageBoxImage.Information);
     }
@@ -451,11 +449,11 @@ public partial class Sms : MetroWindow
         }
         catch (Exception)
         {
-            await HandleChromeDriverVersionMismatch();
+            await HandleChromeDriverVersionMismatch(this);
         }
     }
 
-    private async Task CloseExistingChromeProcesses()
+    internal static async Task CloseExistingChromeProcesses()
     {
         var chromeProcesses = Process.GetProcessesByName("chrome");
         foreach (var process in chromeProcesses)
@@ -493,16 +491,16 @@ public partial class Sms : MetroWindow
         await Task.Run(() => _driver.Navigate().GoToUrl("https://messages.google.com/web/"));
     }
 
-    private async Task HandleChromeDriverVersionMismatch()
+    internal static async Task HandleChromeDriverVersionMismatch(Window owner)
     {
         var currentVersion = await GetCurrentChromeDriverVersion();
         var requiredVersion = await GetRequiredChromeVersion();
         
-        await ShowVersionMismatchMessage(currentVersion, requiredVersion);
+        await ShowVersionMismatchMessage(owner, currentVersion, requiredVersion);
         await UpdateChromeDriver();
     }
 
-    private async Task<string> GetCurrentChromeDriverVersion()
+    private static async Task<string> GetCurrentChromeDriverVersion()
     {
         var baseDir = AppDomain.CurrentDomain.BaseDirectory;
         var process = new Process
@@ -531,7 +529,7 @@ public partial class Sms : MetroWindow
         return output.Substring(startIndex, endIndex - startIndex).Trim();
     }
 
-    private async Task<string> GetRequiredChromeVersion()
+    private static async Task<string> GetRequiredChromeVersion()
     {
         var version = string.Empty;
         Tools.ChromeVersiyonKontrolEt(ref version);
@@ -541,16 +539,16 @@ public partial class Sms : MetroWindow
         return version.Substring(0, lastDotIndex);
     }
 
-    private async Task ShowVersionMismatchMessage(string currentVersion, string requiredVersion)
+    private static async Task ShowVersionMismatchMessage(Window owner, string currentVersion, string requiredVersion)
     {
         var message = $"Kullandığınız chromedriver sürümü {currentVersion} eski sürümüdür. " +
                      $"İndirmeniz gereken chromedriver {requiredVersion} sürümüdür. " +
                      "5 saniye sonra yeni sürüm indirilecektir...";
                      
-        CustomMessageBoxHelper.ShowErrorAutoClose(this, "WMessage", message, TimeSpan.FromSeconds(5));
+        CustomMessageBoxHelper.ShowErrorAutoClose(owner, "WMessage", message, TimeSpan.FromSeconds(5));
     }
 
-    private async Task UpdateChromeDriver()
+    private static async Task UpdateChromeDriver()
     {
         // Running chromedriver processes are killed first so the updater can replace the
         // executable without it being locked.
@@ -560,7 +558,7 @@ public partial class Sms : MetroWindow
         Process.Start(updaterPath);
     }
 
-    private async Task KillChromeDriverProcesses()
+    internal static async Task KillChromeDriverProcesses()
     {
         var processes = Process.GetProcessesByName("chromedriver");
         foreach (var process in processes)
@@ -605,7 +603,7 @@ public partial class Sms : MetroWindow
             
             if (!string.IsNullOrEmpty(searchTerm))
             {
-                filterQuery.Append($"Numara LIKE '%{searchTerm}%' OR [Ad Soyad] LIKE '%{searchTerm}%'");
+                filterQuery.Append($"(Numara LIKE '%{searchTerm}%' OR [Ad Soyad] LIKE '%{searchTerm}%')");
             }
 
             if (filterValue != "Tümü")
@@ -628,7 +626,7 @@ public partial class Sms : MetroWindow
     /// LIKE wildcards are wrapped in brackets so they match literally, and quotes are doubled for
     /// the string literal. For example, "50%" becomes "50[%]" and "O'K" becomes "O''K".
     /// </summary>
-    private static string EscapeLikeValue(string value)
+    internal static string EscapeLikeValue(string value)
     {
         var escaped = new StringBuilder(value.Length);
         foreach (var character in value)
