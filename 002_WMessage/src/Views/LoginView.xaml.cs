@@ -242,6 +242,8 @@ public partial class LoginView : MetroWindow
         // them would keep the previous choice.
         await UpdateRememberMeSettings();
         await LoadDatabaseSettings();
+        // Without Beni Hatırla the stored e-mail and password are cleared again.
+        UpdateUserSettings(chkcBeniHatirla.IsChecked.GetValueOrDefault());
 
         // The next window is shown before this one closes.
         var main = new programSecim();

@@ -41,6 +41,8 @@ namespace WMessage.Views
                     Thread.Sleep(17000); // 17 saniye bekle
                 }
             });
+            // A background thread, so the loop does not keep the process alive once the windows close.
+            someThread.IsBackground = true;
             someThread.Start();
 
         }
