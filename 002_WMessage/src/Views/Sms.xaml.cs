@@ -596,37 +596,44 @@ public partial class Sms : MetroWindow
     {
         if (dtgridNumberDatas.ItemsSource is DataView dataView)
         {
-            var searchTerm = EscapeLikeValue(txtSearch.Text.ToLower());
             var filterValue = (cmbFilter.SelectedItem as ComboBoxItem)?.Content.ToString();
-
-            var filterQuery = new StringBuilder();
-            
-            if (!string.IsNullOrEmpty(searchTerm))
-            {
-                filterQuery.Append($"(Numara LIKE '%{searchTerm}%' OR [Ad Soyad] LIKE '%{searchTerm}%')");
-            }
-
-            if (filterValue != "Tümü")
-            {
-                if (filterQuery.Length > 0)
-                {
-                    filterQuery.Append(" AND ");
-                }
-                // The filter text comes from the ComboBox item and must match a Durum value
-                // exactly, as in "Gönderildi" or "Numara Geçersiz".
-                filterQuery.Append($"Durum = '{filterValue?.Replace("'", "''")}'");
-            }
-
-            dataView.RowFilter = filterQuery.ToString();
+            dataView.RowFilter = BuildRowFilter(txtSearch.Text, filterValue);
             UpdateSelectedCount();
         }
+    }
+
+    /// <summary>
+    /// The search matches the number or the name; a status other than Tümü must match Durum.
+    /// </summary>
+    internal static string BuildRowFilter(string searchText, string filterValue)
+    {
+        var searchTerm = EscapeLikeValue(searchText.ToLower());
+        var filterQuery = new StringBuilder();
+            
+        if (!string.IsNullOrEmpty(searchTerm))
+        {
+            filterQuery.Append($"(Numara LIKE '%{searchTerm}%' OR [Ad Soyad] LIKE '%{searchTerm}%')");
+        }
+
+        if (filterValue != "Tümü")
+        {
+            if (filterQuery.Length > 0)
+            {
+                filterQuery.Append(" AND ");
+            }
+            // The filter text comes from the ComboBox item and must match a Durum value
+            // exactly, as in "Gönderildi" or "Numara Geçersiz".
+            filterQuery.Append($"Durum = '{filterValue?.Replace("'", "''")}'");
+        }
+
+        return filterQuery.ToString();
     }
 
     /// <summary>
     /// LIKE wildcards are wrapped in brackets so they match literally, and quotes are doubled for
     /// the string literal. For example, "50%" becomes "50[%]" and "O'K" becomes "O''K".
     /// </summary>
-    internal static string EscapeLikeValue(string value)
+    private static string EscapeLikeValue(string value)
     {
         var escaped = new StringBuilder(value.Length);
         foreach (var character in value)
