@@ -73,6 +73,7 @@ public partial class Sms : MetroWindow
     private void Timer_Tick(object sender, EventArgs e)
     {
         UpdateTimer();
+        UpdateUI();
     }
 
     private void UpdateTimer()
@@ -95,6 +96,7 @@ public partial class Sms : MetroWindow
     private void UpdateUI()
     {
         UpdateCharacterCount();
+        statusMessage.Text = $"Gönderilen: {_sentMessages}   Geçersiz: {_failedMessages}   Kalan: {_totalPeople}   Süre: {_hours}:{_minutes:D2}:{_seconds:D2}";
     }
 
     private void UpdateCharacterCount()
