@@ -367,6 +367,8 @@ public partial class Sms : MetroWindow
         // This counts through the CollectionView, so it reflects the rows the grid currently
         // shows.
         _totalPeople = ((CollectionView)dtgridNumberDatas.Items).Count;
+        UpdateSelectedCount();
+        UpdateUI();
     }
 
     private async Task UpdateSuccessStatus(DataRowView rowView, string messageText, SqliteCommand command)
