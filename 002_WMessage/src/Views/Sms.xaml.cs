@@ -36,6 +36,7 @@ public partial class Sms : MetroWindow
     private int _seconds;
     private int _minutes;
     private int _hours;
+    private bool _cancelRequested;
     private List<string> _numbers;
     private string _maskedName = string.Empty;
     private string _maskedTc = string.Empty;
@@ -148,6 +149,7 @@ public partial class Sms : MetroWindow
     {
         try
         {
+            _cancelRequested = false;
             _timer.Start();
             const string sql = "INSERT INTO durumRapor (numara, mesaj, gonderimZamani, gonderimDurumu, gonderimTuru) VALUES (@p1, @p2, @p3, @p4, @p5)";
             
@@ -158,6 +160,8 @@ public partial class Sms : MetroWindow
                 // continues with the rows that were not yet marked. An empty cell (DBNull) yields
                 // an empty string here and is treated as unsent.
                 if (!string.IsNullOrEmpty(rowView["Durum"].ToString())) continue;
+                // İptal ends the run here, after the row in hand.
+                if (_cancelRequested) break;
 
                 var messageText = await PrepareMessageText(rowView, txtMessage.Text);
                 await SendSmsToProvider(rowView, messageText);
@@ -246,6 +250,12 @@ public partial class Sms : MetroWindow
         ResetCounters();
         // Fire-and-forget: SendSms catches and reports its own errors.
         _ = SendSms();
+    }
+
+    private void BtnCancel_Click(object sender, RoutedEventArgs e)
+    {
+        // SendSms clears this when a run starts, so with no run going it has no effect.
+        _cancelRequested = true;
     }
 
     private void ResetCounters()
