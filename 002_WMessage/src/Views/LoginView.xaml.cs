@@ -29,7 +29,10 @@ public partial class LoginView : MetroWindow
 
         // LanguageService'i başlat
         LanguageService.Initialize();
-        LanguageService.LanguageChanged += (s, e) => UpdateUILanguage();
+        EventHandler dilDegisti = (s, e) => UpdateUILanguage();
+        LanguageService.LanguageChanged += dilDegisti;
+        // The static event would keep the closed window alive, so the handler leaves with it.
+        Closed += (s, e) => LanguageService.LanguageChanged -= dilDegisti;
         
         UpdateUILanguage();
 
@@ -83,7 +86,8 @@ public partial class LoginView : MetroWindow
     {
         // Opened writable because the prompt writes the flag back; the key is created on first
         // run.
-        var key = Registry.CurrentUser.OpenSubKey(YOUTUBE_REGISTRY_PATH, true)
+        // ShowYoutubePrompt awaits nothing, so it is done with the key before it is disposed.
+        using var key = Registry.CurrentUser.OpenSubKey(YOUTUBE_REGISTRY_PATH, true)
                  ?? Registry.CurrentUser.CreateSubKey(YOUTUBE_REGISTRY_PATH);
         // A missing value or anything other than the string "1" shows the prompt.
         if (key.GetValue("Youtube")?.ToString() != "1")
@@ -173,17 +177,24 @@ public partial class LoginView : MetroWindow
         );
 
         await _connection.OpenAsync();
-        using var reader = await command.ExecuteReaderAsync();
-
-        // Only the first row is read; an empty table leaves the SmsAyar values unchanged.
-        if (await reader.ReadAsync())
+        // Closed even when a value does not convert, so LoadGeneralSettings can open it again.
+        try
         {
-            SmsAyar.SmsSureAyar1 = Convert.ToInt32(reader["sure1"]);
-            SmsAyar.SmsSureAyar2 = Convert.ToInt32(reader["sure2"]);
-            SmsAyar.SmsSureAyar3 = Convert.ToInt32(reader["sure3"]);
-            SmsAyar.SmsSureAyar4 = Convert.ToInt32(reader["sure4"]);
+            using var reader = await command.ExecuteReaderAsync();
+
+            // Only the first row is read; an empty table leaves the SmsAyar values unchanged.
+            if (await reader.ReadAsync())
+            {
+                SmsAyar.SmsSureAyar1 = Convert.ToInt32(reader["sure1"]);
+                SmsAyar.SmsSureAyar2 = Convert.ToInt32(reader["sure2"]);
+                SmsAyar.SmsSureAyar3 = Convert.ToInt32(reader["sure3"]);
+                SmsAyar.SmsSureAyar4 = Convert.ToInt32(reader["sure4"]);
+            }
         }
-        await _connection.CloseAsync();
+        finally
+        {
+            await _connection.CloseAsync();
+        }
     }
 
     private async Task LoadGeneralSettings()
@@ -227,9 +238,11 @@ public partial class LoginView : MetroWindow
 
     private async Task SistemeGiris()
     {
-        // Runs before the licence check, so a failed attempt still overwrites the stored e-mail
-        // and password.
-        SaveLoginCredentials();
+        // Runs before the licence check, so a failed attempt still overwrites the stored e-mail.
+        // The password is cleared; only Beni Hatırla stores it, after a successful login.
+        Settings.Default.eposta = txtKullaniciAdi.Text;
+        Settings.Default.sifre = "";
+        Settings.Default.Save();
 
         if (!await LicenseService.LoginAsync(txtKullaniciAdi.Text, txtSifre.Password))
         {
@@ -266,9 +279,24 @@ public partial class LoginView : MetroWindow
         );
         // Stored as text; an unchecked or indeterminate box gives "0".
         command.Parameters.AddWithValue("@RemindMe", chkcBeniHatirla.IsChecked.GetValueOrDefault() ? "1" : "0");
-        await _connection.OpenAsync();
-        await command.ExecuteNonQueryAsync();
-        await _connection.CloseAsync();
+        try
+        {
+            await _connection.OpenAsync();
+            await command.ExecuteNonQueryAsync();
+        }
+        catch (Exception ex)
+        {
+            // As with the settings load, the error is shown and login continues.
+            CustomMessageBoxHelper.ShowError(
+                this,
+                "Hata",
+                "Ayar kaydedilirken bir hata oluştu:\n" + ex.Message
+            );
+        }
+        finally
+        {
+            await _connection.CloseAsync();
+        }
     }
 
     private void UpdateUserSettings(bool rememberMe)
