@@ -179,14 +179,15 @@ public partial class Sms : MetroWindow
 
     internal static async Task<string> PrepareMessageText(DataRowView rowView, string messageText)
     {
+        // The masked name and then the masked ID follow the typed message, each after a space.
         if (Settings.Default.MaskedName)
         {
-            messageText = await MaskName(rowView["Ad Soyad"].ToString()!);
+            messageText += " " + await MaskName(rowView["Ad Soyad"].ToString()!);
         }
 
         if (Settings.Default.MaskedTCKN)
         {
-            messageText = await MaskTckn(rowView["Tc Kimlik No"].ToString()!);
+            messageText += " " + await MaskTckn(rowView["Tc Kimlik No"].ToString()!);
         }
 
         return messageText.Replace("{diğer}", rowView["Diger"].ToString());
@@ -393,10 +394,16 @@ public partial class Sms : MetroWindow
         command.Parameters.AddWithValue("@p5", "SMS");
 
         // The connection is opened and closed around each insert, so it is never left open between
-        // rows or after a failure elsewhere in the loop.
+        // rows or after a failure, here or elsewhere in the loop.
         await _connection.OpenAsync();
-        await command.ExecuteNonQueryAsync();
-        await _connection.CloseAsync();
+        try
+        {
+            await command.ExecuteNonQueryAsync();
+        }
+        finally
+        {
+            await _connection.CloseAsync();
+        }
     }
 
     internal static async Task ShowError(string title, string message)
@@ -536,9 +543,12 @@ public partial class Sms : MetroWindow
         
         var output = await process.StandardOutput.ReadToEndAsync();
         // The offset 13 skips "ChromeDriver" plus the following space. The version is the text up
-        // to the next "(", for example "ChromeDriver A.B.C (…)" gives "A.B.C".
-        var startIndex = output.IndexOf("ChromeDriver") + 13;
-        var endIndex = output.IndexOf("(", startIndex);
+        // to the next "(", for example "ChromeDriver A.B.C (…)" gives "A.B.C". A missing driver, or
+        // output without a version, gives an empty version, and the updater still runs.
+        var driverIndex = output.IndexOf("ChromeDriver");
+        var startIndex = driverIndex + 13;
+        var endIndex = driverIndex < 0 || startIndex > output.Length ? -1 : output.IndexOf("(", startIndex);
+        if (endIndex < 0) return string.Empty;
         
         return output.Substring(startIndex, endIndex - startIndex).Trim();
     }
@@ -548,9 +558,9 @@ public partial class Sms : MetroWindow
         var version = string.Empty;
         Tools.ChromeVersiyonKontrolEt(ref version);
         // This drops the last dot-separated part, so "A.B.C.D" becomes "A.B.C". A version without
-        // any dot makes Substring throw.
+        // any dot, or none when Chrome is not found, is returned as it is.
         var lastDotIndex = version.LastIndexOf('.');
-        return version.Substring(0, lastDotIndex);
+        return lastDotIndex < 0 ? version : version.Substring(0, lastDotIndex);
     }
 
     private static async Task ShowVersionMismatchMessage(Window owner, string currentVersion, string requiredVersion)
