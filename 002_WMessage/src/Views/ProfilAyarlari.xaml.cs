@@ -52,8 +52,15 @@ namespace WMessage.Views
                 lblDurum.Text = "Profil adı boş olamaz.";
                 return;
             }
-            // This check is case-sensitive, while creating an existing folder does nothing.
-            if (profiller.Contains(yeniAd))
+            // The name is one folder under profilesRoot, so characters a file name cannot hold are
+            // refused before CreateDirectory would throw.
+            if (yeniAd.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+            {
+                lblDurum.Text = "Profil adı geçersiz karakter içeriyor.";
+                return;
+            }
+            // Windows folder names ignore letter case, so the check does too.
+            if (profiller.Contains(yeniAd, StringComparer.OrdinalIgnoreCase))
             {
                 lblDurum.Text = "Bu isimde bir profil zaten var.";
                 return;
