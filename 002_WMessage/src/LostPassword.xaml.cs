@@ -19,13 +19,18 @@ namespace WMessage
     {
         // Placeholder rengi tanımlaması
         private readonly System.Drawing.Color _placeholderColor = System.Drawing.ColorTranslator.FromHtml("#FFCAC7C7");
+        // The placeholder last put in the box, in whichever language was active then.
+        private string _emailPlaceholder;
 
         public LostPassword()
         {
             InitializeComponent();
             
             // Dil değişikliği olayına abone ol
-            LanguageService.LanguageChanged += (s, e) => UpdateUILanguage();
+            EventHandler dilDegisti = (s, e) => UpdateUILanguage();
+            LanguageService.LanguageChanged += dilDegisti;
+            // The static event would keep the closed window alive, so the handler leaves with it.
+            Closed += (s, e) => LanguageService.LanguageChanged -= dilDegisti;
             // UpdateUILanguage runs before InitializePlaceholders. On first load the box is still
             // empty, so UpdatePlaceholderText fills it. InitializePlaceholders then sets the same
             // text and the grey brush.
@@ -81,10 +86,10 @@ namespace WMessage
 
         private void UpdatePlaceholderText()
         {
-            // Typed text is kept. Only an empty box or the literal "E-Posta Adresi" is replaced
+            // Typed text is kept. Only an empty box or the placeholder it last got is replaced
             // with the placeholder of the current language.
-            if (txtEmail.Text == "E-Posta Adresi" || string.IsNullOrEmpty(txtEmail.Text))
-                txtEmail.Text = LanguageService.GetString("EmailPlaceholder");
+            if (txtEmail.Text == _emailPlaceholder || string.IsNullOrEmpty(txtEmail.Text))
+                txtEmail.Text = _emailPlaceholder = LanguageService.GetString("EmailPlaceholder");
         }
 
         private async void btnSend_Click(object sender, RoutedEventArgs e)

@@ -18,13 +18,18 @@ namespace WMessage
     {
         // Placeholder rengi tanımlaması
         private readonly System.Drawing.Color _placeholderColor = System.Drawing.ColorTranslator.FromHtml("#FFCAC7C7");
+        // The placeholders last put in the boxes, in whichever language was active then.
+        private string _namePlaceholder, _surnamePlaceholder, _emailPlaceholder;
 
         public YeniKullanici()
         {
             InitializeComponent();
             
             // Dil değişikliği olayına abone ol
-            LanguageService.LanguageChanged += (s, e) => UpdateUILanguage();
+            EventHandler dilDegisti = (s, e) => UpdateUILanguage();
+            LanguageService.LanguageChanged += dilDegisti;
+            // The static event would keep the closed window alive, so the handler leaves with it.
+            Closed += (s, e) => LanguageService.LanguageChanged -= dilDegisti;
             // UpdateUILanguage runs before InitializePlaceholders, so on first load the empty
             // boxes are filled by UpdatePlaceholderTexts and then set again with the grey brush.
             UpdateUILanguage();
@@ -87,16 +92,16 @@ namespace WMessage
 
         private void UpdatePlaceholderTexts()
         {
-            // Each box keeps user text. Only an empty box or its literal Turkish placeholder gets
-            // the placeholder of the current language.
-            if (txtName.Text == "Adı" || string.IsNullOrEmpty(txtName.Text))
-                txtName.Text = LanguageService.GetString("NamePlaceholder");
+            // Each box keeps user text. Only an empty box or the placeholder it last got gets the
+            // placeholder of the current language.
+            if (txtName.Text == _namePlaceholder || string.IsNullOrEmpty(txtName.Text))
+                txtName.Text = _namePlaceholder = LanguageService.GetString("NamePlaceholder");
                 
-            if (txtSurname.Text == "Soyadı" || string.IsNullOrEmpty(txtSurname.Text))
-                txtSurname.Text = LanguageService.GetString("SurnamePlaceholder");
+            if (txtSurname.Text == _surnamePlaceholder || string.IsNullOrEmpty(txtSurname.Text))
+                txtSurname.Text = _surnamePlaceholder = LanguageService.GetString("SurnamePlaceholder");
                 
-            if (txtEmail.Text == "E-Posta Adresi" || string.IsNullOrEmpty(txtEmail.Text))
-                txtEmail.Text = LanguageService.GetString("EmailPlaceholder");
+            if (txtEmail.Text == _emailPlaceholder || string.IsNullOrEmpty(txtEmail.Text))
+                txtEmail.Text = _emailPlaceholder = LanguageService.GetString("EmailPlaceholder");
         }
 
         private bool IsValidEmail(string email)
@@ -125,8 +130,11 @@ namespace WMessage
                     // E-posta formatı kontrolü
                     if (IsValidEmail(txtEmail.Text))
                     {
-                        LicenseService.RegisterAsync(txtEmail.Text, txtSifre.Password, txtName.Text, txtSurname.Text);
-                        Hide();
+                        // RegisterAsync shows its own error and gives false; the window then stays
+                        // open with the entered data. After a successful registration it closes,
+                        // which also ends its language handler.
+                        if (await LicenseService.RegisterAsync(txtEmail.Text, txtSifre.Password, txtName.Text, txtSurname.Text))
+                            Close();
                     }
                     else
                     {

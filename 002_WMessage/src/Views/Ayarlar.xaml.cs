@@ -20,7 +20,10 @@ namespace WMessage.Views
             _connection = new SqliteConnection("Data Source=rapor.db");
             // The handler re-applies every localized text, including the license lines, whenever
             // the language changes.
-            LanguageService.LanguageChanged += (s, e) => UpdateUILanguage();
+            EventHandler dilDegisti = (s, e) => UpdateUILanguage();
+            LanguageService.LanguageChanged += dilDegisti;
+            // The static event would keep the closed window alive, so the handler leaves with it.
+            Closed += (s, e) => LanguageService.LanguageChanged -= dilDegisti;
             // The license is checked before UpdateUILanguage, which redraws the license lines
             // again with the current language.
             LoadLicenseInfo();
@@ -246,6 +249,7 @@ namespace WMessage.Views
                 if (relativeMousePosition.Y < 30)
                 {
                     this.WindowState = WindowState.Normal;
+                    MaximizeIcon.Kind = MahApps.Metro.IconPacks.PackIconMaterialKind.WindowMaximize;
                     Left = relativeMousePosition.X - (ActualWidth * relativeMousePosition.X / SystemParameters.WorkArea.Width);
                     Top = 0;
                     DragMove();
