@@ -41,7 +41,7 @@ namespace Helpers
                 webView.CoreWebView2.Settings.IsStatusBarEnabled = false;
                 webView.CoreWebView2.Settings.AreDefaultContextMenusEnabled = false;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 MessageBox.Show("WebView2 Runtime yüklü değil. Lütfen Edge WebView2 Runtime'ı yükleyin.",
                     "Runtime Gerekli", MessageBoxButton.OK, MessageBoxImage.Warning);

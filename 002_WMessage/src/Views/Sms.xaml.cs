@@ -9,7 +9,6 @@ using System.Text.Json;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Threading;
 using MahApps.Metro.Controls;
@@ -377,7 +376,7 @@ public partial class Sms : MetroWindow
     {
         // This counts through the CollectionView, so it reflects the rows the grid currently
         // shows.
-        _totalPeople = ((CollectionView)dtgridNumberDatas.Items).Count;
+        _totalPeople = dtgridNumberDatas.Items.Count;
         UpdateSelectedCount();
         UpdateUI();
     }
@@ -728,7 +727,6 @@ public partial class Sms : MetroWindow
             var dt = new DataTable();
             SetupDataTableColumns(dt);
 
-            var extension = Path.GetExtension(filePath).ToLower();
             // This reads with the default UTF-8 decoding, while the button-driven loaders use
             // iso-8859-9.
             var lines = await File.ReadAllLinesAsync(filePath);

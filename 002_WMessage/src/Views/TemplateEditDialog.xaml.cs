@@ -158,8 +158,7 @@ namespace WMessage.Views
                         File.Copy(_mediaPath, destPath, false);
 
                     // MediaPath'i EXE ile uygulama dizinine göre kaydet
-                    string relativePath = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) + "\\sablon_medya\\" + uniqueName;
-                    template.MediaPath = relativePath;
+                    template.MediaPath = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) + "\\sablon_medya\\" + uniqueName;
                 }
                 else
                 {
