@@ -353,11 +353,11 @@ public partial class Sms : MetroWindow
 
         foreach (var word in words)
         {
-            var maskedWord = 0;
+            var characterIndex = 0;
             foreach (var character in word)
             {
-                maskedName.Append(maskedWord < 2 ? character : '.');
-                maskedWord++;
+                maskedName.Append(characterIndex < 2 ? character : '.');
+                characterIndex++;
             }
             maskedName.Append(' ');
         }

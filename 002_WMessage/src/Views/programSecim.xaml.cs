@@ -16,7 +16,7 @@ namespace WMessage.Views
     public partial class programSecim : MetroWindow
     {
         public string veri = "aa";
-        public int a = 0;
+        public int duyuruSirasi = 0;
         public programSecim()
         {
             InitializeComponent();
@@ -53,10 +53,10 @@ namespace WMessage.Views
         private void kayan()
         {
             
-            // With an empty list a is reset on every pass, so Duyuru1 is always shown.
-            if (a > LicenseService.liste.Count - 1)
+            // With an empty list duyuruSirasi is reset on every pass, so Duyuru1 is always shown.
+            if (duyuruSirasi > LicenseService.liste.Count - 1)
             {
-                a = 0;
+                duyuruSirasi = 0;
             }
             
             // kayan runs on a worker thread, so the label can only be set through its Dispatcher.
@@ -64,11 +64,11 @@ namespace WMessage.Views
             {
                 // Resource keys are 1-based: with liste.Count 3 the labels cycle Duyuru1, Duyuru2,
                 // Duyuru3, then Duyuru1 again.
-                string duyuruStr = "Duyuru" + (a + 1);
+                string duyuruStr = "Duyuru" + (duyuruSirasi + 1);
                 lblOzellik.Text = LanguageService.GetString(duyuruStr);
             });
 
-            a++;
+            duyuruSirasi++;
         }
 
         private void girisBilgileri()
